@@ -34,6 +34,14 @@ namespace RegGuard.Tests
 			Assert.False(OS.IsWindows8());
 		}
 
+		private static void SetValue(RegistryKey root, string sSubKey, string sName, string sValue)
+		{
+			using (RegistryKey key = root.CreateSubKey(sSubKey))
+			{
+				key.SetValue(sName, sValue);
+			}
+		}
+
 		[Fact]
 		public void WebBrowser_TellsTheDefaultBrowserFromTheRegistry()
 		{
@@ -42,18 +50,18 @@ namespace RegGuard.Tests
 				Assert.False(WebBrowser.WebBrowserIsChrome());
 				Assert.False(WebBrowser.WebBrowserIsEdge());
 
-				Registry.ClassesRoot.CreateSubKey(@"HTTP\shell\open\command").SetValue("", "\"C:\\Chrome\\chrome.exe\" -- \"%1\"");
+				SetValue(Registry.ClassesRoot, @"HTTP\shell\open\command", "", "\"C:\\Chrome\\chrome.exe\" -- \"%1\"");
 				Assert.True(WebBrowser.WebBrowserIsChrome());
 				Assert.False(WebBrowser.WebBrowserIsFirefox());
 				Assert.False(WebBrowser.WebBrowserIsInternetExplorer());
 
-				Registry.ClassesRoot.CreateSubKey(@"HTTP\shell\open\command").SetValue("", "C:\\Mozilla\\Firefox.exe -url \"%1\"");
+				SetValue(Registry.ClassesRoot, @"HTTP\shell\open\command", "", "C:\\Mozilla\\Firefox.exe -url \"%1\"");
 				Assert.True(WebBrowser.WebBrowserIsFirefox());
-				Registry.ClassesRoot.CreateSubKey(@"HTTP\shell\open\command").SetValue("", "C:\\IE\\IEXPLORE.EXE %1");
+				SetValue(Registry.ClassesRoot, @"HTTP\shell\open\command", "", "C:\\IE\\IEXPLORE.EXE %1");
 				Assert.True(WebBrowser.WebBrowserIsInternetExplorer());
 				Assert.False(WebBrowser.WebBrowserIsChrome());
 
-				Registry.CurrentUser.CreateSubKey(UserChoice).SetValue("ProgID", "AppXq0fevzme2pys62n3e0fbqa7peapykr8v");
+				SetValue(Registry.CurrentUser, UserChoice, "ProgID", "AppXq0fevzme2pys62n3e0fbqa7peapykr8v");
 				Assert.True(WebBrowser.WebBrowserIsEdge());
 			}
 			finally
