@@ -34,14 +34,6 @@ namespace RegGuard.Tests
 			Assert.False(OS.IsWindows8());
 		}
 
-		private static void SetValue(RegistryKey root, string sSubKey, string sName, string sValue)
-		{
-			using (RegistryKey key = root.CreateSubKey(sSubKey))
-			{
-				key.SetValue(sName, sValue);
-			}
-		}
-
 		[Fact]
 		public void WebBrowser_TellsTheDefaultBrowserFromTheRegistry()
 		{
@@ -50,18 +42,18 @@ namespace RegGuard.Tests
 				Assert.False(WebBrowser.WebBrowserIsChrome());
 				Assert.False(WebBrowser.WebBrowserIsEdge());
 
-				SetValue(Registry.ClassesRoot, @"HTTP\shell\open\command", "", "\"C:\\Chrome\\chrome.exe\" -- \"%1\"");
+				RegistryTest.SetValues(Registry.ClassesRoot, @"HTTP\shell\open\command", "", "\"C:\\Chrome\\chrome.exe\" -- \"%1\"");
 				Assert.True(WebBrowser.WebBrowserIsChrome());
 				Assert.False(WebBrowser.WebBrowserIsFirefox());
 				Assert.False(WebBrowser.WebBrowserIsInternetExplorer());
 
-				SetValue(Registry.ClassesRoot, @"HTTP\shell\open\command", "", "C:\\Mozilla\\Firefox.exe -url \"%1\"");
+				RegistryTest.SetValues(Registry.ClassesRoot, @"HTTP\shell\open\command", "", "C:\\Mozilla\\Firefox.exe -url \"%1\"");
 				Assert.True(WebBrowser.WebBrowserIsFirefox());
-				SetValue(Registry.ClassesRoot, @"HTTP\shell\open\command", "", "C:\\IE\\IEXPLORE.EXE %1");
+				RegistryTest.SetValues(Registry.ClassesRoot, @"HTTP\shell\open\command", "", "C:\\IE\\IEXPLORE.EXE %1");
 				Assert.True(WebBrowser.WebBrowserIsInternetExplorer());
 				Assert.False(WebBrowser.WebBrowserIsChrome());
 
-				SetValue(Registry.CurrentUser, UserChoice, "ProgID", "AppXq0fevzme2pys62n3e0fbqa7peapykr8v");
+				RegistryTest.SetValues(Registry.CurrentUser, UserChoice, "ProgID", "AppXq0fevzme2pys62n3e0fbqa7peapykr8v");
 				Assert.True(WebBrowser.WebBrowserIsEdge());
 			}
 			finally

@@ -15,10 +15,9 @@ namespace RegGuard.Tests
 		protected readonly string sDataID = "RegGuardTest" + Guid.NewGuid().ToString("N");
 
 		// Open, set and close in one go: under Mono a key held open goes stale once the library uses it.
-		protected void SetTrialValues(string sPassword, params object[] nameValuePairs)
+		internal static void SetValues(RegistryKey root, string sSubKey, params object[] nameValuePairs)
 		{
-			string sSubKey = Encryption.AddEncryptedDataIDToSubkey(@"SOFTWARE\SysAlpha\Settings\", sDataID, sPassword);
-			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(sSubKey))
+			using (RegistryKey key = root.CreateSubKey(sSubKey))
 			{
 				for (int i = 0; i < nameValuePairs.Length; i += 2)
 				{
@@ -27,7 +26,12 @@ namespace RegGuard.Tests
 			}
 		}
 
-		public virtual void Dispose()
+		protected void SetTrialValues(string sPassword, params object[] nameValuePairs)
+		{
+			SetValues(Registry.CurrentUser, Encryption.AddEncryptedDataIDToSubkey(@"SOFTWARE\SysAlpha\Settings\", sDataID, sPassword), nameValuePairs);
+		}
+
+		public void Dispose()
 		{
 			LicenseKey.RegistryHKEY = RegistryConstants.REG_HKEY_CURRENT_USER;
 			LicenseKey.Password = "";
