@@ -38,7 +38,7 @@ namespace RegGuard
                                     int len = s1.Length;
                                     for (int i = 0; i < len; i++)
                                         {
-                                        c = (char) ((byte) s1[i] + 13);
+                                        c = (char) (s1[i] + 13);
                                         s2 += c.ToString();
                                         }
 
@@ -93,7 +93,7 @@ namespace RegGuard
                                         HKeyCurUser.Close();
                                         }
 
-                                    if (s1 == "") return "";
+                                    if (String.IsNullOrEmpty(s1)) return "";
 
                                     s2 = "";
                                     int i, len;
@@ -101,7 +101,7 @@ namespace RegGuard
                                     len = s1.Length;
                                     for (i = 0; i < len; i++)
                                         {
-                                        c = (char)((byte) s1[i] - 13);
+                                        c = (char)(s1[i] - 13);
                                         s2 += c.ToString();
                                         }
 

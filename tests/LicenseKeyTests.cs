@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using Microsoft.Win32;
 using RegGuard;
 using Xunit;
 
@@ -64,6 +65,10 @@ namespace RegGuard.Tests
 			Assert.Equal(sKey, sLicKey);
 			Assert.Equal("XA-1234", sRepKey);
 
+			Assert.True(LicenseKey.StoreLicenseKeyAndReplyKey(sDataID, sKey, "XA-Zoë ÿ Őz"));
+			Assert.True(LicenseKey.GetLicenseKeyAndReplyKey(sDataID, ref sLicKey, ref sRepKey));
+			Assert.Equal("XA-Zoë ÿ Őz", sRepKey);
+
 			LicenseKey.Password = "other";
 			Assert.False(LicenseKey.GetLicenseKeyAndReplyKey(sDataID, ref sLicKey, ref sRepKey));
 			Assert.Equal(ErrorConstants.REG_ERR_CANTREAD, LicenseKey.GetLastError());
@@ -76,6 +81,12 @@ namespace RegGuard.Tests
 			Assert.Equal(ErrorConstants.REG_ERR_NOKEY, LicenseKey.GetLastError());
 			Assert.False(LicenseKey.StoreLicenseKeyAndReplyKey(sDataID, "", "XA-1234"));
 			Assert.Equal(ErrorConstants.REG_ERR_NOKEY, LicenseKey.GetLastError());
+
+			// The key's subkey is there, its values are not
+			string sLicKey = "", sRepKey = "";
+			SetValues(Registry.CurrentUser, Encryption.AddEncryptedDataIDToSubkey(@"SOFTWARE\SysAlpha\Data\", sDataID, ""), "X", "804824");
+			Assert.False(LicenseKey.GetLicenseKeyAndReplyKey(sDataID, ref sLicKey, ref sRepKey));
+			Assert.Equal(ErrorConstants.REG_ERR_CANTREAD, LicenseKey.GetLastError());
 		}
 
 		[Fact]
