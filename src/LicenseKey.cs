@@ -98,7 +98,7 @@ namespace RegGuard
                                             szLicenseKey += "-";
 
                                             s3 = Radix.ConvertNumberToOtherRadix(lTotal, LicenseKeyConstants.NUMBER_RADIX);
-                                            if (s3.Length != 4) continue;
+                                            if (s3.Length != LicenseKeyConstants.LEN_SUBKEY) continue;
                                             szLicenseKey += s3;
                                             }
 

@@ -42,7 +42,7 @@ namespace RegGuard
 
 			// Searches upward from x and stops before 1499999, returning 0 if no prime is met in
 			// that range.
-			for (int i = x; i < 1499999; i++)
+			for (int i = x; i < LicenseKeyConstants.MAX_PRIME_NUMBER; i++)
 			{
 				if (IsPrimeNumber(i))
 				{
@@ -58,7 +58,7 @@ namespace RegGuard
         {
             // Seed mixes the clock ticks with i so calls within one tick differ when i differs;
             // the result lies in 42900..1499998.
-            return new Random((int)DateTime.Now.Ticks + i).Next(42900, 1499999);
+            return new Random((int)DateTime.Now.Ticks + i).Next(LicenseKeyConstants.MIN_PRIME_NUMBER, LicenseKeyConstants.MAX_PRIME_NUMBER);
         }
 
         /// <summary>
