@@ -42,7 +42,7 @@ namespace RegGuard
                                         s2 += c.ToString();
                                         }
 
-                                    if (nKey == 2)
+                                    if (nKey == RegistryConstants.REG_HKEY_LOCAL_MACHINE)
                                         {
                                         RegistryKey HKeyLocMachine = Registry.LocalMachine;
                                         RegistryKey HKey1 = HKeyLocMachine.CreateSubKey(sSubKey);
@@ -52,7 +52,7 @@ namespace RegGuard
                                         HKeyLocMachine.Close();
                                         return true;
                                         }
-                                    else if (nKey == 1)
+                                    else if (nKey == RegistryConstants.REG_HKEY_CURRENT_USER)
                                         {
                                         RegistryKey HKeyCurUser = Registry.CurrentUser;
                                         RegistryKey HKey1 = HKeyCurUser.CreateSubKey(sSubKey);
@@ -71,9 +71,9 @@ namespace RegGuard
                                     s1 = "";
                                     s2 = "";
 
-                                    if (nKey != 2 && nKey != 1) return "";
+                                    if (nKey != RegistryConstants.REG_HKEY_LOCAL_MACHINE && nKey != RegistryConstants.REG_HKEY_CURRENT_USER) return "";
 
-                                    if (nKey == 2)
+                                    if (nKey == RegistryConstants.REG_HKEY_LOCAL_MACHINE)
                                         {
                                         RegistryKey HKeyLocMachine = Registry.LocalMachine;
                                         RegistryKey HKey1 = HKeyLocMachine.OpenSubKey(sSubKey);
@@ -83,7 +83,7 @@ namespace RegGuard
                                         HKeyLocMachine.Close();
                                         }
 
-                                    if (nKey == 1)
+                                    if (nKey == RegistryConstants.REG_HKEY_CURRENT_USER)
                                         {
                                         RegistryKey HKeyCurUser = Registry.CurrentUser;
                                         RegistryKey HKey1 = HKeyCurUser.OpenSubKey(sSubKey);

@@ -37,14 +37,14 @@ namespace RegGuard
                                     set { sProductDescription = value; }
                                     }
 
-        private static int Registry_Current_SSL_HKEY = 1;  // 1=HKEY_CURRENT_USER, 2=HKEY_LOCAL_MACHINE
+        private static int Registry_Current_SSL_HKEY = RegistryConstants.REG_HKEY_CURRENT_USER;  // 1=HKEY_CURRENT_USER, 2=HKEY_LOCAL_MACHINE
         public static int RegistryHKEY
                                     {
                                     get { return Registry_Current_SSL_HKEY; } // 1=HKEY_CURRENT_USER, 2=HKEY_LOCAL_MACHINE
                                     set
                                         {
                                         Registry_Current_SSL_HKEY = value;
-                                        if (Registry_Current_SSL_HKEY != 1 && Registry_Current_SSL_HKEY != 2) Registry_Current_SSL_HKEY = 1;
+                                        if (Registry_Current_SSL_HKEY != RegistryConstants.REG_HKEY_CURRENT_USER && Registry_Current_SSL_HKEY != RegistryConstants.REG_HKEY_LOCAL_MACHINE) Registry_Current_SSL_HKEY = RegistryConstants.REG_HKEY_CURRENT_USER;
                                         }
                                     }
 
@@ -375,7 +375,7 @@ namespace RegGuard
                                             sSubKey = @"SOFTWARE\SysAlpha\Data\";
                                             sSubKey = Encryption.AddEncryptedDataIDToSubkey(sSubKey, sDataID, sPassword);
 
-                                            if (Registry_Current_SSL_HKEY == 2)
+                                            if (Registry_Current_SSL_HKEY == RegistryConstants.REG_HKEY_LOCAL_MACHINE)
                                                 {
                                                 RegistryKey HKeyLocMachine = Registry.LocalMachine;
                                                 RegistryKey HKey1 = HKeyLocMachine.CreateSubKey(sSubKey);
@@ -389,7 +389,7 @@ namespace RegGuard
 
                                                 return true;
                                                 }
-                                            else if (Registry_Current_SSL_HKEY == 1)
+                                            else if (Registry_Current_SSL_HKEY == RegistryConstants.REG_HKEY_CURRENT_USER)
                                                 {
                                                 RegistryKey HKeyCurUser = Registry.CurrentUser;
                                                 RegistryKey HKey1 = HKeyCurUser.CreateSubKey(sSubKey);
