@@ -357,7 +357,7 @@ namespace RegGuard
                                         nErrorNumber = ErrorConstants.REG_ERR_NODATAID;
                                         return false;
                                         }
-                                    if (sDataID.Length < 15)
+                                    if (sDataID.Length < LicenseKeyConstants.DATAID_MIN_LENGTH)
                                         {
                                         nErrorNumber = ErrorConstants.REG_ERR_DATAIDSHORT;
                                         return false;
@@ -431,7 +431,7 @@ namespace RegGuard
                                         nErrorNumber = ErrorConstants.REG_ERR_NODATAID;
                                         return false;
                                         }
-                                    if (sDataID.Length < 15)
+                                    if (sDataID.Length < LicenseKeyConstants.DATAID_MIN_LENGTH)
                                         {
                                         nErrorNumber = ErrorConstants.REG_ERR_DATAIDSHORT;
                                         return false;
