@@ -444,11 +444,8 @@ namespace RegGuard
                                         return false;
                                         }
 
-                                    string sRetLicKey = sLicKey;
-                                    sLicenseKey = sRetLicKey;
-
-                                    string sRetRepKey = sRepKey;
-                                    sReplyKey = sRetRepKey;
+                                    sLicenseKey = sLicKey;
+                                    sReplyKey = sRepKey;
 
                                     return true;
                                     }
